@@ -60,11 +60,11 @@ public class HandScript : MonoBehaviour {
 				float targetDisplacement = targetVelocity * Time.deltaTime;
 				float newXPos = transform.position.x + targetDisplacement;
 				Vector3 myPos = transform.position;				
-				if(myPos.x < -DISPLACEMENT_LIMIT)
+				if(newXPos < -DISPLACEMENT_LIMIT)
 				{
 					newXPos = -DISPLACEMENT_LIMIT;					
 				}
-				if(myPos.x > DISPLACEMENT_LIMIT)
+				if(newXPos > DISPLACEMENT_LIMIT)
 				{
 					newXPos = DISPLACEMENT_LIMIT;
 				}
