@@ -12,10 +12,12 @@ using Object = UnityEngine.Object;
 // The engine stand-in is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class GameTests {
+public class GameTests : IDisposable {
 	public GameTests() {
 		PlayerPrefs.file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 	}
+
+	public void Dispose() { File.Delete(PlayerPrefs.file); }
 
 	static void Start(string level) {
 		Program.Start(level);

@@ -70,13 +70,13 @@ namespace UnityEngine {
 			b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, args);
 		}
 
-		internal static IEnumerable<SphereCollider> Colliders() {
+		internal static List<SphereCollider> Colliders() {
 			return objects.Where(o => o.active).SelectMany(o => o.components.OfType<SphereCollider>()).ToList();
 		}
 
 		// OnTriggerEnter, on both sides, for the pairs of colliders that overlap now and did not in the last frame.
 		static void Triggers() {
-			var colliders = Colliders().ToList();
+			var colliders = Colliders();
 			var now = new HashSet<(SphereCollider, SphereCollider)>();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
