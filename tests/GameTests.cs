@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -86,10 +87,26 @@ public class GameTests : IDisposable {
 		Assert.DoesNotContain("itemMaterial", Show());
 		Run("wait 480");
 		Assert.Equal("23000", Score());
-		Assert.Contains("guiTexture miniGui(Clone) TexOff_46 (0.05, 0.90, 0.00)", Show());
+		Assert.Contains("guiTexture miniGui(Clone) TexOff_", Show());
 		Assert.Contains("object Monster itemMaterial TexOff_", Show());
 		Run("key LeftArrow 70");
 		Assert.Equal(-1.3f, HandX(), 4);
+
+		// The monsters come from the shuffled list of those still to catch: none twice in a round's first 78.
+		var ids = new Dictionary<GameObject, int>();
+		for (int i = 0; i < 1500; i++) {
+			Run("wait 1");
+			foreach (var o in Engine.objects.Where(o => o.tag == "Monster")) ids[o] = o.GetComponent<MonsterScript>().GetIdMonster();
+		}
+		Assert.InRange(ids.Count, 10, 78);
+		Assert.Equal(ids.Count, ids.Values.Distinct().Count());
+
+		// Without the collection object, the round plays with an empty collection.
+		Start("game");
+		Engine.objects.Remove(GameObject.Find("availableMonsters"));
+		Run("wait 1");
+		Drop("Monster", 3);
+		Assert.Equal("3000", Score());
 	}
 
 	[Fact]
@@ -175,6 +192,18 @@ public class GameTests : IDisposable {
 		Assert.Equal("highScores", Engine.level);
 		Assert.Equal(3000, PlayerPrefs.GetInt("position_1"));
 		Assert.Equal(0, PlayerPrefs.GetInt("markedPosition"));
+
+		// Every monster caught: the winner sign, and the win goes to the ranking.
+		Start("game");
+		Run("wait 170");
+		for (int i = 1; i <= 78; i++) Drop("Monster", i);
+		Drop("Poison");
+		Drop("Poison");
+		Drop("Poison");
+		Assert.Contains("guiTexture cartelGanador", Show());
+		Assert.DoesNotContain("cartelPerdedor", Show());
+		Run("anykey");
+		Assert.Equal(1, PlayerPrefs.GetInt("win"));
 
 		SaveRanking(100000);
 		Start("game");

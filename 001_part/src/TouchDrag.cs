@@ -18,7 +18,7 @@ public class TouchDrag : MonoBehaviour
         }
     }
 
-    public void FixedUpdate()
+    public void Update()
     {
         bool isTrue = true;
         if(obj){
@@ -26,7 +26,6 @@ public class TouchDrag : MonoBehaviour
             var index = 0;
             var touches = Input.touches;
             var camTransform = cam.transform;
-            var zero = 0;
             for (int count = touches.Length; index < count; index++) {
                 var ray = Camera.main.ScreenPointToRay(touches[index].position);
                 var hit = new RaycastHit();
@@ -34,7 +33,7 @@ public class TouchDrag : MonoBehaviour
                     if(Physics.Raycast(ray, out hit, 100)&&hit.collider.gameObject==obj)selected = true;
                 } else if(touches[index].phase==TouchPhase.Moved){
                     if(selected==isTrue){
-                        var local = camTransform.InverseTransformPoint(zero, zero, zero);
+                        var local = camTransform.InverseTransformPoint(oT.position);
                         var world = cam.ScreenToWorldPoint(new Vector3(touches[index].position.x, touches[index].position.y, local.z));
                         var position = oT.position;
                         position.x = world.x;

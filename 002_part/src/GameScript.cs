@@ -45,6 +45,7 @@ public class GameScript : MonoBehaviour {
 	private float poisonProbability;
 
 	private bool bGetOpportunity = false;
+	private bool bCollectionCompleted = false;
 
 	//GAMEOBJECT PREFABS
 	public GameObject itemPrefab;
@@ -158,7 +159,8 @@ public class GameScript : MonoBehaviour {
 		availableMonsters = GameObject.Find("availableMonsters");
 		menuMusic = (GameObject.Find("gameMusic").GetComponent ("AudioSource") as AudioSource);
 		menuMusic.Stop ();
-		availableMonstersScript = availableMonsters.GetComponent("AvailableMonstersScript") as AvailableMonstersScript;
+		if(availableMonsters != null)
+			availableMonstersScript = availableMonsters.GetComponent("AvailableMonstersScript") as AvailableMonstersScript;
 
 		LoadAvailableMonsters ();
 		LoadTextures();
@@ -322,7 +324,7 @@ public class GameScript : MonoBehaviour {
 				rs.LoadRanking();
 				if(score > rs.GetWorstScore()){
 					bool bTotalCollection = false;
-					if(monstersToCatch.Count == 0){
+					if(bCollectionCompleted){
 						bTotalCollection = true;
 					}
 					rs.InsertNewScore(score, bTotalCollection);
@@ -395,12 +397,6 @@ public class GameScript : MonoBehaviour {
 			//Sacamos el siguiente monstruo de la cola
 			item.tag = "Monster";
 			int i = GetMonsterToCatch();
-			if(UnityEngine.Random.Range(1, 3) == 2){
-				i = UnityEngine.Random.Range(72,79);
-			}
-			else{
-				i = UnityEngine.Random.Range(2,71);
-			}
 			if(numTrappedMonsters >= catchedMonstersToNextSurprise){
 				catchedMonstersToNextSurprise+= UnityEngine.Random.Range(8,15);
 				ms.SetCollected(false);//para que ponga icono de ?? en lugar del monstruo
@@ -469,6 +465,7 @@ public class GameScript : MonoBehaviour {
 		AddMini(idMonster);
 
 		collectedMonsters.Add(idMonster);
+		RemoveMonsterToCatch(idMonster);
 	}
 
 	/* Resta 1 oportunidad */
@@ -508,7 +505,7 @@ public class GameScript : MonoBehaviour {
 		styleScoreFont.alignment = TextAnchor.MiddleLeft;
 		ShowCollectedMonsters();
 
-		if(monstersToCatch.Count == 0){//Si acabó la colección.
+		if(bCollectionCompleted){//Si acabó la colección.
 			cartelGanador.active = true;
 		}
 		else{
@@ -617,7 +614,7 @@ public class GameScript : MonoBehaviour {
 	}
 
 	private void LoadAvailableMonsters(){
-		AvailableMonstersScript ams = availableMonsters.GetComponent("AvailableMonstersScript") as AvailableMonstersScript;
+		AvailableMonstersScript ams = availableMonstersScript;
 		monstersCollection = new bool[NUMBER_MONSTER_BEADS];
 		if(availableMonsters == null){//En caso de no tener colección
 			print("There is not collection");
@@ -676,6 +673,7 @@ public class GameScript : MonoBehaviour {
 		}
 
 		if(monstersToCatch.Count == 0){
+			bCollectionCompleted = true;
 			LoadMonstersToCatch();
 			indexMonsterToCatch = 0;
 			//Re-ordenamos la lista de "monstruos por atrapar" con el método de barajado "Durstenfeld"

@@ -42,9 +42,9 @@ public class HandScript : MonoBehaviour {
 				{
 					if(selected)
 					{
-						Vector3 gameObjectDepth=Camera.main.transform.InverseTransformPoint(0f,0f,0f);
+						Vector3 gameObjectDepth=Camera.main.transform.InverseTransformPoint(transform.position);
 						Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(toque.position.x,toque.position.y,gameObjectDepth.z));
-						movYPos.x = vector.x-transform.position.x;
+						movYPos.x = Mathf.Clamp(vector.x,-DISPLACEMENT_LIMIT,DISPLACEMENT_LIMIT)-transform.position.x;
 					}
 				}
 				else				

@@ -198,7 +198,7 @@ namespace UnityEngine {
 
 		public void Rotate(float x, float y, float z) { eulerAngles += new Vector3(x, y, z); }
 		public void Translate(Vector3 translation) { position += translation; }
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return new Vector3(x, y, z) - position; }
+		public Vector3 InverseTransformPoint(Vector3 point) { return point - position; }
 	}
 
 	// Orthographic, at (0, 0, -10), looking along +z; it shows 2.4 units above and below its centre.

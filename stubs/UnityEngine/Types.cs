@@ -189,6 +189,10 @@ namespace UnityEngine {
 		public void Dispose() { }
 	}
 
+	public static class Mathf {
+		public static float Clamp(float value, float min, float max) { return Math.Min(Math.Max(value, min), max); }
+	}
+
 	public static class Debug {
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 	}
