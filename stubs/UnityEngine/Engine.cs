@@ -171,7 +171,6 @@ namespace UnityEngine {
 
 		public bool CompareTag(string tag) { return gameObject.tag == tag; }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 
 		internal Component CloneFor(GameObject owner) {
