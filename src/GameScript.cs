@@ -157,7 +157,7 @@ public class GameScript : MonoBehaviour {
 
 		indexMonsterToCatch = 0;
 		availableMonsters = GameObject.Find("availableMonsters");
-		menuMusic = (GameObject.Find("gameMusic").GetComponent ("AudioSource") as AudioSource);
+		menuMusic = GameObject.Find("gameMusic").GetComponent ("AudioSource") as AudioSource;
 		menuMusic.Stop ();
 		if(availableMonsters != null)
 			availableMonstersScript = availableMonsters.GetComponent("AvailableMonstersScript") as AvailableMonstersScript;
@@ -311,7 +311,7 @@ public class GameScript : MonoBehaviour {
 			if(poisonProbability > LIMIT_POISON_PROBABILITY)
 				poisonProbability -= POISON_PROBABILITY_STEP;
 			//Recibir 1 oportunidad
-			if( (numOpportunities) < MAX_OPPORTUNITIES){
+			if(numOpportunities < MAX_OPPORTUNITIES){
 				bGetOpportunity = true;
 			}
 		}
@@ -323,11 +323,7 @@ public class GameScript : MonoBehaviour {
 				RankingScript rs = ranking.GetComponent("RankingScript") as RankingScript;
 				rs.LoadRanking();
 				if(score > rs.GetWorstScore()){
-					bool bTotalCollection = false;
-					if(bCollectionCompleted){
-						bTotalCollection = true;
-					}
-					rs.InsertNewScore(score, bTotalCollection);
+					rs.InsertNewScore(score, bCollectionCompleted);
 					rs.SaveRanking();
 					gameMusic.Stop ();
 					menuMusic.Play ();
@@ -614,7 +610,6 @@ public class GameScript : MonoBehaviour {
 	}
 
 	private void LoadAvailableMonsters(){
-		AvailableMonstersScript ams = availableMonstersScript;
 		monstersCollection = new bool[NUMBER_MONSTER_BEADS];
 		if(availableMonsters == null){//En caso de no tener colección
 			print("There is not collection");
@@ -626,7 +621,7 @@ public class GameScript : MonoBehaviour {
 		else{
 			//Guardamos la colección en esta lista que nos servirá para actualizar el panel derecho.
 			for(int i = 0; i < NUMBER_MONSTER_BEADS; i++){
-				monstersCollection[i] = ams.availableMonsters[i];
+				monstersCollection[i] = availableMonstersScript.availableMonsters[i];
 			}
 		}
 	}
@@ -652,11 +647,11 @@ public class GameScript : MonoBehaviour {
 	}
 	private void Shuffle(ArrayList list){
 		System.Random rng = new System.Random();
-		for (int x = monstersToCatch.Count; x > 1; x--){
+		for (int x = list.Count; x > 1; x--){
 			int k = rng.Next(x);
-			object value = monstersToCatch[k]; 
-			monstersToCatch[k] = monstersToCatch[x-1];
-			monstersToCatch[x-1] = value;
+			object value = list[k]; 
+			list[k] = list[x-1];
+			list[x-1] = value;
 		}
 	}
 
@@ -701,7 +696,7 @@ public class GameScript : MonoBehaviour {
 
 		for(int i = 0; i < collectedMonsters.Count; i++){
 			minisCollection[i] = Instantiate(Resources.Load("minis/miniGui")) as GameObject;
-			Vector3 position = new Vector3(0.05f + (i%(16))*0.06f, 0.5f + ((i/(16)+1))*-(0.12f),0 );
+			Vector3 position = new Vector3(0.05f + (i%16)*0.06f, 0.5f + (i/16+1)*-0.12f,0 );
 			minisCollection[i].transform.position = position;
 			GUITexture texture = (minisCollection[i].GetComponent("GUITexture") as GUITexture);
 			if(monstersCollection[(int)collectedMonsters[i]-1]){
