@@ -22,7 +22,7 @@ public class HandScript : MonoBehaviour {
 	void Update () {
 		Rigidbody rigidbody =  GetComponent("Rigidbody") as Rigidbody;
 		rigidbody.WakeUp();
-		Vector3 movYPos = new Vector3();
+		Vector3 movXPos = new Vector3();
 		foreach(Touch toque in Input.touches)
 		{				
 				if(toque.phase == TouchPhase.Began)
@@ -44,7 +44,7 @@ public class HandScript : MonoBehaviour {
 					{
 						Vector3 gameObjectDepth=Camera.main.transform.InverseTransformPoint(transform.position);
 						Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(toque.position.x,toque.position.y,gameObjectDepth.z));
-						movYPos.x = Mathf.Clamp(vector.x,-DISPLACEMENT_LIMIT,DISPLACEMENT_LIMIT)-transform.position.x;
+						movXPos.x = Mathf.Clamp(vector.x,-DISPLACEMENT_LIMIT,DISPLACEMENT_LIMIT)-transform.position.x;
 					}
 				}
 				else				
@@ -78,11 +78,11 @@ public class HandScript : MonoBehaviour {
 			float nextTranslatePosition = transform.position.x - displacement;				
 			if(nextTranslatePosition < -DISPLACEMENT_LIMIT)
 			{				
-				movYPos.x = -DISPLACEMENT_LIMIT - transform.position.x;	
+				movXPos.x = -DISPLACEMENT_LIMIT - transform.position.x;	
 			}
 			else
 			{
-				movYPos.x = -displacement;
+				movXPos.x = -displacement;
 			}
 		}
 		
@@ -92,18 +92,18 @@ public class HandScript : MonoBehaviour {
 			float nextTranslatePosition = transform.position.x + displacement;			
 			if(nextTranslatePosition > DISPLACEMENT_LIMIT)
 			{
-				movYPos.x = DISPLACEMENT_LIMIT - transform.position.x;	
+				movXPos.x = DISPLACEMENT_LIMIT - transform.position.x;	
 			}
 			else
 			{				
-				movYPos.x += displacement;
+				movXPos.x += displacement;
 			}
 		}
 		
-		transform.Translate(movYPos);		
+		transform.Translate(movXPos);		
 		if(gameScript.bGameOver)
 		{
-			Destroy(this.transform.gameObject);	
+			Destroy(gameObject);	
 		}
 			
 	}

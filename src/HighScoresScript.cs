@@ -49,7 +49,7 @@ public class HighScoresScript : MonoBehaviour
 		GUI.Label(new Rect(Screen.width/2-300,Screen.height*0.01f,960,Screen.height*0.17f),textureRankingTitle,customSkin.label);
 		if(GUI.Button(new Rect(0*Screen.width,0.02f*Screen.height,0.18f*Screen.width,Screen.height*0.14f), textureReturn,customSkin.button))
 		{
-			rankingScript.DeleteMarketPosition();
+			rankingScript.DeleteMarkedPosition();
 			Application.LoadLevel("menu");
 		}
 		

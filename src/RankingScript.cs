@@ -104,7 +104,7 @@ public class RankingScript : MonoBehaviour {
 		return x;
 	}
 
-	public void DeleteMarketPosition(){
+	public void DeleteMarkedPosition(){
 		if(PlayerPrefs.HasKey("markedPosition")){
 			PlayerPrefs.DeleteKey("markedPosition");
 		}
