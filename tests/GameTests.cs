@@ -77,7 +77,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void J1_CountdownThenItemsFallAndTheHandCatchesThem() {
+	public void CountdownThenItemsFallAndTheHandCatchesThem() {
 		Start("game");
 		Run("wait 1", "key LeftArrow 20");
 		Assert.Contains("guiTexture guiCountBack texture_3", Show());
@@ -158,7 +158,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void J2_PauseResumeAndExit() {
+	public void PauseResumeAndExit() {
 		Start("game");
 		Run("wait 170", "tap 900 40", "wait 1");
 		var music = Script<GameScript>("game").gameMusic;
@@ -175,7 +175,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void J3_GameOverShowsTheRoundThenRanksIt() {
+	public void GameOverShowsTheRoundThenRanksIt() {
 		Start("game");
 		Run("wait 1");
 		Drop("Monster", 7);
@@ -216,7 +216,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void J4_HighScoresListsTheRankingWithTheNewOneBoxed() {
+	public void HighScoresListsTheRankingWithTheNewOneBoxed() {
 		SaveRanking(10000);
 		PlayerPrefs.SetInt("markedPosition", 2);
 		PlayerPrefs.SetInt("win", 1);
@@ -250,7 +250,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void J5_LogInFillsTheCollectionFromTheServer() {
+	public void LogInFillsTheCollectionFromTheServer() {
 		Login("ana", "ana123", port);
 		Assert.Equal("menu", Engine.level);
 		var collection = Script<AvailableMonstersScript>("availableMonsters");
@@ -263,7 +263,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void J5_LogInErrorsAndButtons() {
+	public void LogInErrorsAndButtons() {
 		Login("ana", "wrong", port);
 		Assert.Contains("gui Label [288,320,384,51] WRONG USER/PASSWORD", Show());
 		Assert.Contains("guiTexture errorPanel", Show());
@@ -293,7 +293,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void J6_TouchDragMovesTheSelectedObjectAlongX() {
+	public void TouchDragMovesTheSelectedObjectAlongX() {
 		Start("drag");
 		Run("wait 1", "touch Began 480 320", "touch Moved 600 100");
 		Assert.Contains("object obj   (0.90, 0.00, 0.00)", Show());
